@@ -367,7 +367,7 @@ public static class Globals {
 	/**
 	 * This works for 3d and 2d.
 	 */
-	public static Vector3 GetMousePosition( float customZ ) {
+	public static Vector3 GetMousePosition( float customZ = 0f ) {
 		return SceneMain.Instance.CameraGame.ScreenToWorldPoint( new Vector3( Input.mousePosition.x, Input.mousePosition.y, customZ ) );
 	}
 
@@ -489,7 +489,7 @@ public static class Globals {
 		}
 	}
 
-	public static int TryParseInt( string str, int defaultValue ) {
+	public static int TryParseInt( string str, int defaultValue = -1 ) {
 		try {
 			return int.Parse( str );
 		} catch {
