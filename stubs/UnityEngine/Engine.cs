@@ -436,6 +436,11 @@ namespace UnityEngine.SceneManagement
 	public struct Scene
 	{
 		public string name { get; internal set; }
+
+		public GameObject[] GetRootGameObjects()
+		{
+			return Engine.objects.FindAll(go => go.transform.parent == null).ToArray();
+		}
 	}
 
 	public static class SceneManager
