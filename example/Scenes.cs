@@ -88,7 +88,7 @@ public static class Scenes
 			else if (f.FieldType == typeof(Collider)) value = Add<BoxCollider>(c.transform, f.Name);
 			else value = Child(c.transform, f.Name).AddComponent(f.FieldType);
 			tk2dUIScrollableArea area = value as tk2dUIScrollableArea;
-			if (area != null) area.contentContainer = Child(area.transform, "Content");
+			if (area != null) area.contentContainer = Child(area.transform, "List");
 			f.SetValue(c, value);
 		}
 	}
@@ -142,7 +142,9 @@ public static class Scenes
 		BuildBoard(main, prefabs);
 
 		main.GoButtonMenu = Item(null, "ButtonMenu", main.gameObject, "ButtonMenu").gameObject;
+		main.GoButtonMenu.AddComponent<tk2dSprite>().spriteName = "button-menu";
 		main.GoButtonPuzzleMenu = Item(null, "ButtonPuzzleMenu", main.gameObject, "ButtonPuzzleMenu").gameObject;
+		main.GoButtonPuzzleMenu.AddComponent<tk2dSprite>().spriteName = "button-puzzle-menu";
 
 		main.TheStarsBehaviour = Add<StarsBehaviour>(null, "Stars");
 		Fill(main.TheStarsBehaviour);
@@ -262,7 +264,7 @@ public static class Scenes
 		main.TheBoardGroupList.PrefabBoardItem = boardItem.transform;
 		main.TheBoardGroupList.PrefabBoardGroupItem = groupItem.transform;
 		Fill(main.TheBoardGroupList);
-		main.TheBoardGroupList.TransformListParent = Child(main.TheBoardGroupList.ScrollableArea.contentContainer.transform, "List").transform;
+		main.TheBoardGroupList.TransformListParent = main.TheBoardGroupList.ScrollableArea.contentContainer.transform;
 
 		main.TheBoardList = Panel<BoardList>("Boards");
 		main.TransformPanelRightBoards = main.TheBoardList.transform;
@@ -275,7 +277,7 @@ public static class Scenes
 		main.TheBoardList.SpriteButtonListUnfinished = Button(boards, "ButtonListUnfinished", "Unfinished");
 		main.TheBoardList.SpriteSelectedButtonListUnfinished = Sprite(boards, "SelectedListUnfinished", "selected");
 		Fill(main.TheBoardList);
-		main.TheBoardList.TransformListParent = Child(main.TheBoardList.ScrollableArea.contentContainer.transform, "List").transform;
+		main.TheBoardList.TransformListParent = main.TheBoardList.ScrollableArea.contentContainer.transform;
 	}
 
 	static void BuildGoals(SceneMain main, Transform prefabs)
@@ -289,7 +291,7 @@ public static class Scenes
 		main.TheGoalList.PrefabGoalItem = goalItem.transform;
 		Label(main.TransformPanelRightGoals, "HeaderStars", "Stars");
 		Fill(main.TheGoalList);
-		main.TheGoalList.TransformListParent = Child(main.TheGoalList.ScrollableArea.contentContainer.transform, "List").transform;
+		main.TheGoalList.TransformListParent = main.TheGoalList.ScrollableArea.contentContainer.transform;
 	}
 
 	// A checkbox of the options: a tapped item toggles its toggle and tells the options panel.

@@ -366,6 +366,7 @@ public class Board : NorvitiaMonoBehaviour
 		if (main.TheTutorial.TutorialTouchMessage)
 		{
 			main.TheTutorial.TutorialTouchMessage = false;
+			main.TheTutorial.CloseTutorial();
 			main.GoButtonMenu.SetActive(true);
 			main.GoButtonPuzzleMenu.SetActive(true);
 		}
