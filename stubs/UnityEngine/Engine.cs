@@ -21,7 +21,6 @@ namespace UnityEngine
 		public static float deltaTime { get; internal set; }
 		public static float timeScale = 1f;
 		public static int frameCount { get; internal set; }
-		public static float realtimeSinceStartup { get { return time; } }
 	}
 
 	internal static class Engine
@@ -293,16 +292,6 @@ namespace UnityEngine
 			invocations.Add(new Invocation { owner = owner, name = name, at = Time.time + delay, frame = Time.frameCount });
 		}
 
-		internal static void CancelInvoke(MonoBehaviour owner, string name)
-		{
-			invocations.RemoveAll(i => i.owner == owner && i.name == name);
-		}
-
-		internal static bool IsInvoking(MonoBehaviour owner, string name)
-		{
-			return invocations.Exists(i => i.owner == owner && i.name == name);
-		}
-
 		// ---- Instantiate ----
 
 		// Clones the tree under source; references inside the tree point at the clones. Returns original -> clone.
@@ -332,8 +321,6 @@ namespace UnityEngine
 			GameObject clone = new GameObject(source.name);
 			clone.lifeActive = false;
 			clone.activeFlag = source.activeFlag;
-			clone.tag = source.tag;
-			clone.layer = source.layer;
 			clone.transform.localPosition = source.transform.localPosition;
 			clone.transform.localRotation = source.transform.localRotation;
 			clone.transform.localScale = source.transform.localScale;
@@ -356,7 +343,7 @@ namespace UnityEngine
 		// Unity copies public and [SerializeField] fields of serializable types; delegates and plain classes are not copied.
 		static bool IsSerialized(FieldInfo f)
 		{
-			if (f.IsInitOnly || f.IsNotSerialized || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false))) return false;
+			if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false))) return false;
 			return IsSerializable(f.FieldType);
 		}
 
@@ -387,16 +374,6 @@ namespace UnityEngine
 				return copy;
 			}
 			return value;
-		}
-
-		internal static void Collect<T>(GameObject go, List<T> list, bool includeInactive)
-		{
-			if (!includeInactive && !go.activeInHierarchy) return;
-			foreach (Component c in go.components)
-			{
-				if (c is T && !c.destroyed) list.Add((T)(object)c);
-			}
-			foreach (Transform child in go.transform.children) Collect(child.gameObject, list, includeInactive);
 		}
 
 		// ---- scenes ----

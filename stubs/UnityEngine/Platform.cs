@@ -30,7 +30,6 @@ namespace UnityEngine
 		}
 
 		public static void Log(object message) { Write(string.Empty + message, string.Empty, LogType.Log); }
-		public static void LogWarning(object message) { Write(string.Empty + message, string.Empty, LogType.Warning); }
 		public static void LogError(object message) { Write(string.Empty + message, string.Empty, LogType.Error); }
 		public static void LogException(Exception e) { Write(e.GetType().Name + ": " + e.Message, e.StackTrace, LogType.Exception); }
 	}
@@ -179,8 +178,6 @@ namespace UnityEngine
 		public static void DeleteKey(string key) { Prefs.Remove(key); }
 		public static string GetString(string key, string defaultValue = "") { object v; return Prefs.TryGetValue(key, out v) ? (string)v : defaultValue; }
 		public static void SetString(string key, string value) { Prefs[key] = value; }
-		public static int GetInt(string key, int defaultValue = 0) { object v; return Prefs.TryGetValue(key, out v) ? Convert.ToInt32(v) : defaultValue; }
-		public static void SetInt(string key, int value) { Prefs[key] = value; }
 
 		public static void Save()
 		{
@@ -192,7 +189,6 @@ namespace UnityEngine
 	public class TextAsset : Object
 	{
 		public string text { get; internal set; }
-		public byte[] bytes { get; internal set; }
 	}
 
 	// Reads the Resources folder that the build copies beside the program.
@@ -211,7 +207,7 @@ namespace UnityEngine
 				texture.name = Path.GetFileName(path);
 				return (T)(Object)texture;
 			}
-			return (T)(Object)new TextAsset { name = Path.GetFileName(path), text = File.ReadAllText(file), bytes = bytes };
+			return (T)(Object)new TextAsset { name = Path.GetFileName(path), text = File.ReadAllText(file) };
 		}
 	}
 
@@ -223,15 +219,12 @@ namespace UnityEngine
 
 		public WWW(string url)
 		{
-			this.url = url;
 			Uri uri = new Uri(url);
 			task = uri.IsFile ? Task.Run(() => File.ReadAllBytes(uri.LocalPath)) : client.GetByteArrayAsync(uri);
 		}
 
-		public string url { get; private set; }
 		public bool isDone { get { return task.IsCompleted; } }
 		public byte[] bytes { get { return task.Status == TaskStatus.RanToCompletion ? task.Result : new byte[0]; } }
-		public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
 
 		public string error
 		{

@@ -16,16 +16,12 @@ public class tk2dBaseSprite : MonoBehaviour
 {
 	public Color color = Color.white;
 	public Vector3 scale = Vector3.one;
-	public tk2dSpriteCollectionData Collection;
 	public string spriteName = string.Empty;
 
 	public void SetSprite(string name) { spriteName = name; }
 
-	public void SetSprite(tk2dSpriteCollectionData collection, string name)
-	{
-		Collection = collection;
-		spriteName = name;
-	}
+	// The collection holds the art, which is a blank placeholder here.
+	public void SetSprite(tk2dSpriteCollectionData collection, string name) { spriteName = name; }
 }
 
 public class tk2dSprite : tk2dBaseSprite { }
