@@ -128,9 +128,10 @@ public class Board : NorvitiaMonoBehaviour
 	}
 
 	// Gives each pair of faces to two tiles that are free once the tiles dealt before them are gone, so that the
-	// board can be solved in the reverse order of the deal.
-	private static void Deal(List<Tile> tiles, List<int> pairFaces)
+	// board can be solved in the reverse order of the deal. When no deal clears the tiles, they keep their faces.
+	private static bool Deal(List<Tile> tiles, List<int> pairFaces)
 	{
+		List<int> before = tiles.ConvertAll(t => t.Face);
 		for (int attempt = 0; attempt < 100; attempt++)
 		{
 			List<Tile> left = new List<Tile>(tiles);
@@ -154,9 +155,14 @@ public class Board : NorvitiaMonoBehaviour
 			}
 			if (left.Count == 0)
 			{
-				return;
+				return true;
 			}
 		}
+		for (int i = 0; i < tiles.Count; i++)
+		{
+			tiles[i].Face = before[i];
+		}
+		return false;
 	}
 
 	public List<Tile> GetTilesLeft()
@@ -323,7 +329,10 @@ public class Board : NorvitiaMonoBehaviour
 		{
 			pairFaces.Add(faces[i]);
 		}
-		Deal(left, pairFaces);
+		if (!Deal(left, pairFaces))
+		{
+			return false;
+		}
 
 		if (!keepStar)
 		{
