@@ -144,11 +144,6 @@ public class UpgradeBehaviour : NorvitiaPanel
 	
 	public void ButtonRestore()
 	{
-		if( Application.internetReachability == NetworkReachability.NotReachable )
-		{
-			SceneMain.Instance.TheMessageBoxBehaviour.Show( MessageBoxBehaviour.MSGBOX_TYPE.OK, Globals.textManager.GetText( "internet unavailable" ), Globals.textManager.GetText("OK"), string.Empty, string.Empty, null );
-			return;
-		}
         StartWaiting(Globals.textManager.GetText("please wait"));
         NorvitiaIapSystem.Instance.RestoreItems();
 	}

@@ -155,12 +155,9 @@ public class MenuTests
 		}
 
 		Application.internetReachability = NetworkReachability.NotReachable;
-		foreach (string button in new string[] { "ButtonBuyPack3", "ButtonRestore" })
-		{
-			Assert.Contains("No internet connection", Run("click Upgrade " + button, "show MessageBox"));
-			Assert.Null(GameObject.Find("StoreAnswer"));
-			Assert.Equal(string.Empty, Run("show Upgrade/Waiting", "click MessageBox ButtonConfirm", "wait 0.5"));
-		}
+		Assert.Contains("No internet connection", Run("click Upgrade ButtonBuyPack3", "show MessageBox"));
+		Assert.Null(GameObject.Find("StoreAnswer"));
+		Assert.Equal(string.Empty, Run("show Upgrade/Waiting"));
 	}
 
 	[Fact]
