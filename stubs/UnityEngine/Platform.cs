@@ -220,16 +220,18 @@ namespace UnityEngine
 	{
 		static HttpClient client = new HttpClient();
 		Task<byte[]> task;
+		int frame = Time.frameCount; // as in Unity, a download is never done in the frame that started it
 
 		public WWW(string url)
 		{
 			this.url = url;
 			Uri uri = new Uri(url);
-			task = uri.IsFile ? Task.Run(() => File.ReadAllBytes(uri.LocalPath)) : client.GetByteArrayAsync(uri);
+			task = uri.IsFile ? new Task<byte[]>(() => File.ReadAllBytes(uri.LocalPath)) : client.GetByteArrayAsync(uri);
+			if (uri.IsFile) task.RunSynchronously(); // read at once, so that a test knows the frame it is done in
 		}
 
 		public string url { get; private set; }
-		public bool isDone { get { return task.IsCompleted; } }
+		public bool isDone { get { return task.IsCompleted && Time.frameCount > frame; } }
 		public byte[] bytes { get { return task.Status == TaskStatus.RanToCompletion ? task.Result : new byte[0]; } }
 		public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
 
