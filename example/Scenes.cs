@@ -252,6 +252,7 @@ public static class Scenes
 		BoardItem boardItem = Add<BoardItem>(prefabs, "BoardItem");
 		boardItem.uiItem = boardItem.gameObject.AddComponent<tk2dUIItem>();
 		Fill(boardItem);
+		boardItem.SpriteBackground.spriteName = "item-background";
 		boardItem.SpriteStar.spriteName = "stars-000";
 		boardItem.SpriteClock.spriteName = "clock";
 

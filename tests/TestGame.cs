@@ -46,17 +46,15 @@ public static class TestGame
 			}
 			s.Key.SetValue(null, value);
 		}
+		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "mahjong-tests", Guid.NewGuid().ToString("N"));
 	}
 
 	// keepData: the same persistentDataPath as before (a restart). skipTutorial: a save that has had its first launch.
 	public static void Start(bool keepData = false, bool skipTutorial = true)
 	{
+		string previous = DataPath;
 		ResetStatics();
-		if (!keepData)
-		{
-			DataPath = Path.Combine(Path.GetTempPath(), "mahjong-tests", Guid.NewGuid().ToString("N"));
-			Directory.CreateDirectory(DataPath);
-		}
+		DataPath = keepData ? previous : Application.persistentDataPath;
 		Application.persistentDataPath = DataPath;
 		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		exceptions.Clear();
