@@ -225,11 +225,15 @@ public class Board : NorvitiaMonoBehaviour
 		}
 		else
 		{
-			List<Tile> partners = GetTilesLeft().FindAll(t => t != tile && t.Face == tile.Face && IsFree(t));
-			if (Globals.options.QuickMatch && partners.Count == 1)
+			if (Globals.options.QuickMatch)
 			{
-				Match(tile, partners[0]);
-				return;
+				List<Tile> left = GetTilesLeft();
+				List<Tile> partners = left.FindAll(t => t != tile && t.Face == tile.Face && IsFree(t, left));
+				if (partners.Count == 1)
+				{
+					Match(tile, partners[0]);
+					return;
+				}
 			}
 			SelectedTile = tile;
 		}
@@ -395,14 +399,15 @@ public class Board : NorvitiaMonoBehaviour
 
 	public void UpdateTilesetStates()
 	{
-		foreach (Tile tile in GetTilesLeft())
+		List<Tile> left = GetTilesLeft();
+		foreach (Tile tile in left)
 		{
 			tile.SpriteTile.SetSprite(SceneMain.Instance.ScDataTileset, tile.GetSpriteName());
 			if (tile == SelectedTile)
 			{
 				tile.SpriteTile.color = COLOR_SELECTED;
 			}
-			else if (Globals.options.DarkenLockedTiles && !IsFree(tile))
+			else if (Globals.options.DarkenLockedTiles && !IsFree(tile, left))
 			{
 				tile.SpriteTile.color = COLOR_LOCKED;
 			}
@@ -417,9 +422,10 @@ public class Board : NorvitiaMonoBehaviour
 	public int GetNumMatchesLeft()
 	{
 		Dictionary<int, int> freeFaces = new Dictionary<int, int>();
-		foreach (Tile tile in GetTilesLeft())
+		List<Tile> left = GetTilesLeft();
+		foreach (Tile tile in left)
 		{
-			if (IsFree(tile))
+			if (IsFree(tile, left))
 			{
 				int n;
 				freeFaces.TryGetValue(tile.Face, out n);
