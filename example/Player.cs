@@ -88,7 +88,7 @@ public static class Player
 		{
 			return;
 		}
-		if (path.StartsWith(under))
+		if (under.Length == 0 || path == under || path.StartsWith(under + "/"))
 		{
 			string shown = null;
 			tk2dTextMesh label = t.GetComponent<tk2dTextMesh>();

@@ -235,6 +235,8 @@ public class Tutorial : MonoBehaviour
 	
 	public void StartTutorialMenuMessage()
 	{
+		TutorialMenuMessage = true;
+		
 		Go.to (LabelTutorialMessage, 0.5f, 
 		       new GoTweenConfig()
 		       .colorProp("colorCommit", new Color(1f, 1f, 1f, 0f) ));
@@ -300,9 +302,9 @@ public class Tutorial : MonoBehaviour
 	public void TweenCompleteMatchFadeOut(AbstractGoTween at)
 	{
 		TutorialMatchMessage = false;
-		TutorialLastMessage = true;
+		TutorialLastMessage = !TutorialMenuMessage;
 		
-		LabelTutorialMessage.text = Globals.textManager.GetText("tutorial last");
+		LabelTutorialMessage.text = Globals.textManager.GetText(TutorialMenuMessage ? "tutorial menu" : "tutorial last");
 		LabelTutorialMessage.maxChars = LabelTutorialMessage.text.Length;
 		LabelTutorialMessageShadow.text = LabelTutorialMessage.text;
 		LabelTutorialMessageShadow.maxChars = LabelTutorialMessageShadow.text.Length;

@@ -190,7 +190,7 @@ public class UpgradeBehaviour : NorvitiaPanel
 		LabelWaiting.maxChars = LabelWaiting.text.Length;
 		LabelWaiting.Commit();
 		
-		TransformSpriteWaiting.localRotation = new Quaternion(0, 0, 0, 0);
+		TransformSpriteWaiting.localRotation = Quaternion.identity;
 		RotatingWaiting = true;
 		
 		PanelWaiting.SetActive(true);

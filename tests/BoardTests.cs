@@ -272,6 +272,10 @@ public class BoardTests
 		Match(s[6], s[7]);
 		Assert.Equal(Board.BOARD_STATE.FINISHED, B.BoardState);
 		Assert.True(main.GoButtonMenu.activeSelf && main.GoButtonPuzzleMenu.activeSelf);
+		tutorial.StartTutorialMenuMessage();
+		TestGame.Run("wait 1");
+		Assert.Equal("Click the menu button to open the menu.", tutorial.LabelTutorialMessage.text);
+		Assert.True(tutorial.TutorialMenuMessage && !tutorial.TutorialLastMessage);
 		TestGame.Run("quit");
 		TestGame.Start(keepData: true);
 		Assert.False(TestGame.Main.TheTutorial.IsActive);

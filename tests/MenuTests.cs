@@ -87,6 +87,10 @@ public class MenuTests
 		shown = Run("click GameMenu ButtonClose", "wait 0.5", "tap " + GROUPS + "Item-004", "wait 0.5", "show " + BOARDS);
 		Assert.Contains("Item-000/TextBoardNumber: 301 ^cFF0FNEW", shown);
 		Assert.Contains("Item-099/TextBoardNumber: 302\n", shown);
+		for (int i = 100; i < 200; i++) Stars(all[i], 0);
+		shown = Run("click GameMenu ButtonClose", "wait 0.5", "tap " + GROUPS + "Item-002", "wait 0.5", "show " + BOARDS);
+		Assert.Contains("Item-000/TextBestTime: 00:42", shown);
+		Assert.DoesNotContain("SpriteStar", shown);
 		Run("click GameMenu ButtonClose", "wait 0.5", "tap " + GROUPS + "Item-011", "wait 0.5");
 		Assert.Contains("Board pack #1", Show("Upgrade"));
 		Assert.Contains(RED, Show("GameMenu/ButtonUpgrade"));

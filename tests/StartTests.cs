@@ -74,6 +74,9 @@ public class StartTests
 		Assert.True(read.Completed);
 		Assert.Equal(new bool[] { true, false, true }, read.CompletedStars);
 		Assert.Equal(125, read.CompletedTime);
+		data.CompletedTime = 123456;
+		read.SetSaveInt(data.GetSaveInt());
+		Assert.Equal(123456, read.CompletedTime);
 
 		read.SetSaveInt(-1);
 		Assert.False(read.Completed);
@@ -114,6 +117,9 @@ public class StartTests
 		save.SetString("s", "local");
 		Assert.Equal("local", save.GetString("s", "x", true));
 		Assert.Equal(2.5f, save.GetFloat("f", 0f, true));
+		DateTime when = new DateTime(2026, 12, 11, 21, 30, 5, 250);
+		save.SetDateTime("d", when);
+		Assert.Equal(when, save.GetDateTime("d", DateTime.MinValue));
 	}
 
 	[Fact]

@@ -68,7 +68,7 @@ namespace UnityEngine
 			return new Vector3(r.x, r.y, r.z);
 		}
 
-		// A zero quaternion (as the game writes "no rotation") counts as the identity.
+		// A zero quaternion counts as the identity.
 		internal Quaternion normalized
 		{
 			get

@@ -44,7 +44,7 @@ public class PopupMessageBehaviour : NorvitiaMonoBehaviour {
 				LabelMessage.maxChars = LabelMessage.text.Length;
 				LabelMessage.Commit();
 				SpriteIcon.SetSprite(aMessageItem.Icon);
-				TransformIcon.localRotation = new Quaternion(0,0,0,0);
+				TransformIcon.localRotation = Quaternion.identity;
 
 				rotateIcon = aMessageItem.RotateIcon;
 

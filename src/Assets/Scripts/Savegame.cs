@@ -486,7 +486,7 @@ public class NorvitiaSave
 
     private bool HasKey(string key)
     {
-        return PlayerPrefs.HasKey(key);
+        return Globals.savegame.GetSavegameItem(key, false) != null;
     }
 
     private bool HasKeyiCloud(string key)
@@ -535,7 +535,7 @@ public class OnlineOptions
 
         foreach (string loopLine in lines)
         {
-            string[] keyValuePair = loopLine.Split('=');
+            string[] keyValuePair = loopLine.Split(new char[] { '=' }, 2);
 
             if (keyValuePair.GetUpperBound(0) >= 1)
             {

@@ -60,7 +60,7 @@ public class BoardData
         var theString = theValue.ToString().PadLeft(9, '0');
         try
         {
-            CompletedTime = int.Parse(theString.Substring(4));
+            CompletedTime = int.Parse(theString.Substring(3));
             CompletedStars[2] = int.Parse(theString[0].ToString()) == 1;
             CompletedStars[1] = int.Parse(theString[1].ToString()) == 1;
             CompletedStars[0] = int.Parse(theString[2].ToString()) == 1;

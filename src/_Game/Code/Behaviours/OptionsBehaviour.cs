@@ -303,7 +303,7 @@ public class OptionsBehaviour : NorvitiaPanel
 	void SoundOnScroll(tk2dUIScrollbar scrollbar)
 	{
 		Globals.options.SoundVolume = scrollbar.Value >= 0.05f ? scrollbar.Value : 0f;
-		tk2dUIAudioManager.Instance.audioSrc.volume = scrollbar.Value;
+		tk2dUIAudioManager.Instance.audioSrc.volume = Globals.options.SoundVolume;
 	}
 	
 	public BackgroundItem FindBackgroundItem(string background)

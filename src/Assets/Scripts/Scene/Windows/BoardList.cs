@@ -246,6 +246,9 @@ public class BoardList : NorvitiaPanel {
             {
                 current.BoardItem.SpriteStar.SetSprite(sprite);
                 current.BoardItem.SpriteStar.gameObject.SetActive(true);
+            } else
+            {
+                current.BoardItem.SpriteStar.gameObject.SetActive(false);
             }
         } else
         {

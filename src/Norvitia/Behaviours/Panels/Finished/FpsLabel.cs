@@ -29,7 +29,7 @@ public class FpsLabel : MonoBehaviour
 		while (true)
 		{
 			// Update the FPS
-			var fps = accum / frames;
+			var fps = frames > 0 ? accum / frames : 0;
 			theFrameRate = fps;
 
 			sFPS = fps.ToString("f" + Mathf.Clamp(nbDecimal, 0, 10));
