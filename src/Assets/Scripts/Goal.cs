@@ -60,7 +60,7 @@ public class Goal
 		}
 		
 		SceneMain main = SceneMain.Instance;
-		if(SceneManager.GetActiveScene().name == "SceneMain" && main != null)
+		if(SceneManager.GetActiveScene().name == Globals.SCENE_MAIN && main != null)
 		{
 			main.ThePopupMessageBehaviour.Show(Globals.textManager.GetText("goal completed", string.Empty) + " " + GetDescription(), "star-list-on", false, false, this);
 			KxGameSocial.Instance.ReportAchievement(this, 100);

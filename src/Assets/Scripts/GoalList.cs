@@ -80,10 +80,10 @@ public class GoalList : NorvitiaPanel
 		if(SceneMain.Instance.TheBoardGroupList != null)
 		{
 			int nTodaysBoard = SceneMain.Instance.TheBoardGroupList.GetTodaysDailyBoard(-1);
-			string sBoardPathYesterday = "daily/daily-" + (nTodaysBoard + 1).ToString().PadLeft(3, '0');
+			string sBoardPathYesterday = BoardGroupList.PATH_DAILY + (nTodaysBoard + 1).ToString().PadLeft(3, '0');
 
 			nTodaysBoard = SceneMain.Instance.TheBoardGroupList.GetTodaysDailyBoard(+0);
-			string sBoardPathToday = "daily/daily-" + (nTodaysBoard + 1).ToString().PadLeft(3, '0');
+			string sBoardPathToday = BoardGroupList.PATH_DAILY + (nTodaysBoard + 1).ToString().PadLeft(3, '0');
 			
 			if(Globals.goalManager != null 
 			   && Globals.goalManager.PreviousCompletedDailyExclusive != sBoardPathYesterday

@@ -266,7 +266,7 @@ public class GoalManager
 				{
 					bool bPreviousIsYesterday = false;
 					int nTodaysBoard = SceneMain.Instance.TheBoardGroupList.GetTodaysDailyBoard(-1);
-					string sBoardPath = "daily/daily-" + (nTodaysBoard + 1).ToString().PadLeft(3, '0');
+					string sBoardPath = BoardGroupList.PATH_DAILY + (nTodaysBoard + 1).ToString().PadLeft(3, '0');
 					
 					if(PreviousCompletedDailyExclusive == sBoardPath)
 					{

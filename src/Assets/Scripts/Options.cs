@@ -157,8 +157,8 @@ public class Options
         this.SoundVolume = Globals.savegame.save.GetFloat("s.o.SoundVolume", DefaultSoundVolume);
         this.DarkenLockedTiles = Globals.savegame.save.GetBool("s.o.DarkenLockedTiles", true, checkIcloud, true);
         this.ShowTime = Globals.savegame.save.GetBool("s.o.ShowTime", false, checkIcloud, true);
-        this.Background = Globals.savegame.save.GetString("s.o.Background", "ScBackground-01", checkIcloud, true);
-        this.Tileset = Globals.savegame.save.GetString("s.o.Tileset", "classic6", checkIcloud, true);
+        this.Background = Globals.savegame.save.GetString("s.o.Background", Globals.OPTION_DEFAULT_BACKGROUND, checkIcloud, true);
+        this.Tileset = Globals.savegame.save.GetString("s.o.Tileset", Globals.OPTION_DEFAULT_TILESET, checkIcloud, true);
         this.RateAskCount = Globals.savegame.save.GetInt("s.o.RateAskCount", 0, checkIcloud, true);
         this.RateShow = Globals.savegame.save.GetBool("s.o.RateShow", true, checkIcloud, false);
         this.StarsCount = Globals.savegame.save.GetInt("s.o.StarsCount", 0, checkIcloud, true);
@@ -171,7 +171,7 @@ public class Options
         this.DidRate = Globals.savegame.save.GetBool("s.o.DidRate", false, checkIcloud, true);
         this.HasChangedBackgroundTileset = Globals.savegame.save.GetBool("s.o.HasChangedBackgroundTileset", false, checkIcloud, true);
         this.ShownReminderChangeBackground = Globals.savegame.save.GetBool("s.o.ShownReminderChangeBackground", false, checkIcloud, true);
-        this.ShownUpdateMessage = Globals.savegame.save.GetString("s.o.ShownUpdateMessage", "j");
+        this.ShownUpdateMessage = Globals.savegame.save.GetString("s.o.ShownUpdateMessage", Globals.UPDATE_VERSION);
         this.QuickMatch = Globals.savegame.save.GetBool("s.o.QuickMatch", false, checkIcloud, false);
         this.ShowMatchesLeft = Globals.savegame.save.GetBool("s.o.ShowMatchesLeft", false, checkIcloud, false);
         this.SortOnStars = Globals.savegame.save.GetBool("s.o.SortOnStars", false, checkIcloud, false);
@@ -182,7 +182,7 @@ public class Options
         this.ResetCache = Globals.savegame.save.GetInt("s.o.ResetCache", 0);
         this.UseGameSocial = Globals.savegame.save.GetBool("s.o.UseGameSocial", false);
         this.SortBoards = Globals.savegame.save.GetString("s.o.SortBoards", string.Empty);
-        this.LastUpdateCheck = Globals.savegame.save.GetInt("s.o.LastUpdateCheck", 33);
+        this.LastUpdateCheck = Globals.savegame.save.GetInt("s.o.LastUpdateCheck", Globals.VERSIONCODE);
 
         this.KulKar = Globals.savegame.save.GetBool("s.o.KulKar", false, checkIcloud, true);
         this.KulKar2 = Globals.savegame.save.GetBool("s.o.KulKar2", false, checkIcloud, true);
@@ -194,7 +194,7 @@ public class Options
             Globals.Log("Reset Cache: " + Caching.CleanCache());
             if(Application.internetReachability == NetworkReachability.NotReachable)
             {
-                this.Tileset = "classic6";
+                this.Tileset = Globals.OPTION_DEFAULT_TILESET;
             }
 
             this.ResetCache = ResetCacheDefault;
@@ -206,7 +206,7 @@ public class Options
 
             if(string.IsNullOrEmpty(this.Tileset))
             {
-                this.Tileset = "classic6";
+                this.Tileset = Globals.OPTION_DEFAULT_TILESET;
             }
 
             try
@@ -223,7 +223,7 @@ public class Options
             catch(System.Exception exc)
             {
                 NorvitiaExceptionHandler.Instance.CrashLog("Error Tileset 1 '" + this.Tileset + "': " + exc.Message, exc.StackTrace);
-                this.Tileset = "classic6";
+                this.Tileset = Globals.OPTION_DEFAULT_TILESET;
                 foundError = true;
             }
 
@@ -233,7 +233,7 @@ public class Options
                 if(foundError || SceneMain.Instance.TheOptionsBehaviour.IsDownloadingTileset)
                 {
                     // Then load the default tileset!
-                    SceneMain.Instance.LoadTileset("classic6");
+                    SceneMain.Instance.LoadTileset(Globals.OPTION_DEFAULT_TILESET);
                 }
             }
             catch(System.Exception exc)

@@ -47,7 +47,7 @@ public class Savegame
 	
 	public void LoadItems(bool checkCloud)
 	{
-        string str = kEncryption.Decrypt(PlayerPrefs.GetString(checkCloud ? "c." + Savegame.SAVE_KEY : Savegame.SAVE_KEY, string.Empty), Savegame.ENCRYPT_KEY);
+        string str = kEncryption.Decrypt(PlayerPrefs.GetString(checkCloud ? NorvitiaSave.CLOUD_PREFIX + Savegame.SAVE_KEY : Savegame.SAVE_KEY, string.Empty), Savegame.ENCRYPT_KEY);
         this.ParseJson(str, checkCloud);
     }
 

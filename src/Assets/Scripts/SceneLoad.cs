@@ -22,7 +22,7 @@ public class SceneLoad : MonoBehaviour {
 	
 	void Awake(){
 
-		if(Globals.HasRunInit || (SceneManager.GetActiveScene().name == "SceneMain")) {
+		if(Globals.HasRunInit || (SceneManager.GetActiveScene().name == Globals.SCENE_MAIN)) {
 			dontStart = true;
 			return;
 		}
@@ -30,12 +30,12 @@ public class SceneLoad : MonoBehaviour {
 		Globals.sceneLoad = this;
 		Screen.fullScreen = false;
 
-		string currentPlatformString = "2x";
+		string currentPlatformString = Globals.TK2DSYSTEM_2X;
 
 		//  Make sure that we are using 4x textures ONLY IF the device supports it.
 		try {
 			if((CameraGame.pixelWidth >= 1080) && (SystemInfo.maxTextureSize >= 4096)) {
-				currentPlatformString = "4x";
+				currentPlatformString = Globals.TK2DSYSTEM_4X;
 				Globals.Is4x = true;
 			}
 		} catch(Exception) {
@@ -80,7 +80,7 @@ public class SceneLoad : MonoBehaviour {
 	private void StartScene() {
 
 		if(!dontStart) {
-			SceneManager.LoadSceneAsync("SceneMain");
+			SceneManager.LoadSceneAsync(Globals.SCENE_MAIN);
 		}
 	}
 	

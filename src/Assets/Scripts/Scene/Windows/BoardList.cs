@@ -206,7 +206,7 @@ public class BoardList : NorvitiaPanel {
         {
             current.BoardItem.TextBoardNumber.text = current.BoardNumber.ToString();
         }
-        if (current.BoardFile == "upsell")
+        if (current.BoardFile == BoardGroupList.BOARD_UPSELL)
         {
             current.BoardItem.SpriteBackground.color = ITEM_PROMO;
             current.BoardItem.SpriteBackground.gameObject.SetActive(true);
@@ -337,12 +337,12 @@ public class BoardList : NorvitiaPanel {
         if (SceneMain.Instance.TheTileset == null)
         {
             SceneMain.Instance.TheOptionsBehaviour.CurrentTilesetItem = null;
-            Globals.options.Tileset = "classic6";
+            Globals.options.Tileset = Globals.OPTION_DEFAULT_TILESET;
             SceneMain.Instance.LoadTileset(Globals.options.Tileset);
             return;
         }
 
-        if (boardData.BoardFile == "upsell")
+        if (boardData.BoardFile == BoardGroupList.BOARD_UPSELL)
         {
             SceneMain.Instance.TheGameMenuBehaviour.ButtonUpgrade();
         }
