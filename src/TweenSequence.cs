@@ -47,7 +47,7 @@ public class TweenSequence
 		Transform t;
 		if( index < listTweenItems.Count )
 		{
-			currentTweenItem = (TweenItem)listTweenItems[index];
+			currentTweenItem = listTweenItems[index];
 			
 			switch( currentTweenItem.tweenItemType )
 			{

@@ -449,7 +449,7 @@ public class BoardGroupList : NorvitiaPanel
         var spawnPool = PoolManager.Pools["PoolMain"];
         var transform = spawnPool.Spawn(PrefabBoardGroupItem);
         transform.parent = TransformListParent;
-        transform.name = "Item-" + (counter).ToString().PadLeft(3, '0');
+        transform.name = "Item-" + counter.ToString().PadLeft(3, '0');
         transform.localPosition = new Vector3(0f, y, 0f);
         var aBoardGroupItem = transform.GetComponent<BoardGroupItem>();
         ListSpawnedItems.Add(aBoardGroupItem.trans);
@@ -541,7 +541,6 @@ public class BoardGroupList : NorvitiaPanel
     public int FindBoardData(string file)
     {
         var index = 0;
-        index = 0;
         while (index < ListAllBoardDataItems.Count)
         {
             var aBoardData = ListAllBoardDataItems[index];

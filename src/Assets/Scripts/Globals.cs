@@ -417,7 +417,7 @@ public static class Globals {
 	}
 	
 	public static bool IsAspectRatio43andSmall() {
-		int calc = (int) (  (float) Screen.height / (float) Screen.width * 100f );
+		int calc = (int) ( (float) Screen.height / Screen.width * 100f );
 		int desired = 75;
 		return (SceneMain.Instance.tk2dCameraGame.resolutionOverride[0].autoScaleMode == tk2dCameraResolutionOverride.AutoScaleMode.FitHeight
 		        && calc == desired) ; // Aspect ratio 4:3, iPad (1024/768)
@@ -558,7 +558,7 @@ public static class Globals {
 			for (int j = 0; j < t.childCount; j++)
 			{
 				Transform child = t.GetChild(j);
-				if (includeAllChildren || !(child.GetComponent<Collider>() != null))
+				if (includeAllChildren || child.GetComponent<Collider>() == null)
 				{
 					Globals.GetRendererBoundsInChildren(rootWorldToLocal, minMax, ignoreItems, child, includeAllChildren);
 				}

@@ -80,12 +80,10 @@ public class Options
 		{
 			if(this.ListStarsCount.Count == 0)
 			{
-				int val = value;
+				this.ListStarsCount.Add(value/2);
+				this.ListStarsCount.Add(value/2);
 				
-				this.ListStarsCount.Add(val/2);
-				this.ListStarsCount.Add(val/2);
-				
-				if((val%2) != 0)
+				if((value%2) != 0)
 				{
 					this.ListStarsCount.Add(1);
 				}
@@ -94,8 +92,7 @@ public class Options
 			{
 				int currentValue = this.StarsCount;
 				
-				int newValue = value;
-				int difference = newValue - currentValue;
+				int difference = value - currentValue;
 				
 				this.ListStarsCount.Add(difference);
 				

@@ -160,7 +160,7 @@ public class OptionsBehaviour : NorvitiaPanel
 		SpriteFlag.SetSprite("flag-" + Globals.options.Language);
 		
 		UpdateUiElements();
-		Invoke("UpdateUiElements", (0.25f)); // a bit slow appearing sometimes
+		Invoke("UpdateUiElements", 0.25f); // a bit slow appearing sometimes
 		
 ///// scrollable content:
 		
