@@ -63,15 +63,15 @@ public class BoardGroupList : NorvitiaPanel
         if (!hasCreatedBoardItems)
         {
             var spawnPool = PoolManager.Pools["PoolMain"];
-            var transform = spawnPool.Spawn(PrefabBoardItem);
+            var itemTransform = spawnPool.Spawn(PrefabBoardItem);
 
-            DailyBoardItem = transform.GetComponent<BoardItem>();
+            DailyBoardItem = itemTransform.GetComponent<BoardItem>();
             DailyBoardItem.trans.gameObject.SetActive(false);
             DailyBoardItem.trans.parent = TransformListParent;
 
-            transform = spawnPool.Spawn(PrefabBoardItem);
+            itemTransform = spawnPool.Spawn(PrefabBoardItem);
 
-            UpsellBoardItem = transform.GetComponent<BoardItem>();
+            UpsellBoardItem = itemTransform.GetComponent<BoardItem>();
             UpsellBoardItem.trans.gameObject.SetActive(false);
             UpsellBoardItem.trans.parent = TransformListParent;
 
@@ -447,11 +447,11 @@ public class BoardGroupList : NorvitiaPanel
     public BoardGroupItem CreateItem(int fromBoard, int toBoard, int counter, float y)
     {
         var spawnPool = PoolManager.Pools["PoolMain"];
-        var transform = spawnPool.Spawn(PrefabBoardGroupItem);
-        transform.parent = TransformListParent;
-        transform.name = "Item-" + counter.ToString().PadLeft(3, '0');
-        transform.localPosition = new Vector3(0f, y, 0f);
-        var aBoardGroupItem = transform.GetComponent<BoardGroupItem>();
+        var itemTransform = spawnPool.Spawn(PrefabBoardGroupItem);
+        itemTransform.parent = TransformListParent;
+        itemTransform.name = "Item-" + counter.ToString().PadLeft(3, '0');
+        itemTransform.localPosition = new Vector3(0f, y, 0f);
+        var aBoardGroupItem = itemTransform.GetComponent<BoardGroupItem>();
         ListSpawnedItems.Add(aBoardGroupItem.trans);
         aBoardGroupItem.FromBoard = fromBoard;
         aBoardGroupItem.ToBoard = toBoard;

@@ -333,9 +333,9 @@ public static class Globals {
 		try {
 			Dictionary<string, System.Object> rootDict = (Dictionary<string, object>)MiniJSON.jsonDecode(json);
 			// Now grab the inner JSON field
-			string krijsonString = rootDict.getString( rootField );
-			if( !string.IsNullOrEmpty( krijsonString ) ) {
-				Dictionary<string, System.Object> subDict = (Dictionary<string, object>)MiniJSON.jsonDecode(krijsonString);
+			string innerJson = rootDict.getString( rootField );
+			if( !string.IsNullOrEmpty( innerJson ) ) {
+				Dictionary<string, System.Object> subDict = (Dictionary<string, object>)MiniJSON.jsonDecode(innerJson);
 				return subDict.getString( field );
 			}
 		} catch( System.Exception ) {}
@@ -511,11 +511,11 @@ public static class Globals {
 		Transform transform = item.transform;
 		Collider col = item.GetComponent<Collider>();
 		Bounds bounds = GetRendererBoundsInChildren(transform, set, transform, false);
-		foreach (Transform t2 in item.editorExtraBounds)
+		foreach (Transform extraTransform in item.editorExtraBounds)
 		{
-			if (t2 != null)
+			if (extraTransform != null)
 			{
-				Bounds rendererBoundsInChildren = GetRendererBoundsInChildren(transform, set, t2, false);
+				Bounds rendererBoundsInChildren = GetRendererBoundsInChildren(transform, set, extraTransform, false);
 				if (rendererBoundsInChildren.size != Vector3.zero)
 				{
 					bounds.Encapsulate(rendererBoundsInChildren);
@@ -542,17 +542,17 @@ public static class Globals {
 	{
 		if (!ignoreItems.Contains(t))
 		{
-			MeshFilter component = t.GetComponent<MeshFilter>();
-			if (component != null && component.sharedMesh != null)
+			MeshFilter meshFilter = t.GetComponent<MeshFilter>();
+			if (meshFilter != null && meshFilter.sharedMesh != null)
 			{
-				Bounds bounds = component.sharedMesh.bounds;
-				Matrix4x4 matrix4x = rootWorldToLocal * t.localToWorldMatrix;
+				Bounds bounds = meshFilter.sharedMesh.bounds;
+				Matrix4x4 localToRoot = rootWorldToLocal * t.localToWorldMatrix;
 				for (int i = 0; i < 8; i++)
 				{
 					Vector3 point = bounds.center + Vector3.Scale(bounds.extents, Globals.boxExtents[i]);
-					Vector3 point2 = matrix4x.MultiplyPoint(point);
-					minMax[0] = Vector3.Min(minMax[0], point2);
-					minMax[1] = Vector3.Max(minMax[1], point2);
+					Vector3 rootPoint = localToRoot.MultiplyPoint(point);
+					minMax[0] = Vector3.Min(minMax[0], rootPoint);
+					minMax[1] = Vector3.Max(minMax[1], rootPoint);
 				}
 			}
 			for (int j = 0; j < t.childCount; j++)
@@ -568,16 +568,16 @@ public static class Globals {
 	
 	private static Bounds GetRendererBoundsInChildren(Transform root, HashSet<Transform> ignoreItems, Transform transform, bool includeAllChildren)
 	{
-		Vector3 vector = new Vector3(-3.40282347E+38f, -3.40282347E+38f, -3.40282347E+38f);
-		Vector3 vector2 = new Vector3(3.40282347E+38f, 3.40282347E+38f, 3.40282347E+38f);
+		Vector3 minValue = new Vector3(float.MinValue, float.MinValue, float.MinValue);
+		Vector3 maxValue = new Vector3(float.MaxValue, float.MaxValue, float.MaxValue);
 		Vector3[] minMax = new Vector3[]
 		{
-			vector2,
-			vector
+			maxValue,
+			minValue
 		};
 		Globals.GetRendererBoundsInChildren(root.worldToLocalMatrix, minMax, ignoreItems, transform, includeAllChildren);
 		Bounds result = default(Bounds);
-		if (minMax[0] != vector2 && minMax[1] != vector)
+		if (minMax[0] != maxValue && minMax[1] != minValue)
 		{
 			result.SetMinMax(minMax[0], minMax[1]);
 		}

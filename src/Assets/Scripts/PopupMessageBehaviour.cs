@@ -48,7 +48,7 @@ public class PopupMessageBehaviour : NorvitiaMonoBehaviour {
 
 				rotateIcon = aMessageItem.RotateIcon;
 
-				Vector3 texPosition = new Vector3(0, 0, SceneMain.Instance.TransformPanelPopupMessage.localPosition.z);
+				Vector3 showPosition = new Vector3(0, 0, SceneMain.Instance.TransformPanelPopupMessage.localPosition.z);
 				Vector3 hidePosition = SceneMain.POSITION_BOTTOM_SMALL_PANEL_HIDE;
 				hidePosition.z = SceneMain.Instance.TransformPanelPopupMessage.localPosition.z;
 				
@@ -64,7 +64,7 @@ public class PopupMessageBehaviour : NorvitiaMonoBehaviour {
 					aWaitTween.tweenItemType = TweenItem.TWEENITEM_TYPE.WAIT;
 					tweenSequence.AddCustom(aWaitTween);
 				} else {
-					tweenSequence.Add(0.1f,new GoTweenConfig().localPosition(texPosition).setDelay(2.9f));
+					tweenSequence.Add(0.1f,new GoTweenConfig().localPosition(showPosition).setDelay(2.9f));
 				}
 
 				tweenSequence.Add(1,new GoTweenConfig().localPosition(hidePosition).setEaseType(GoEaseType.SineOut));

@@ -67,18 +67,18 @@ public class Savegame
 	{
 		if(string.IsNullOrEmpty(theString)) return;
 		
-		var dict = Json.decode(theString) as List<object>;
+		var list = Json.decode(theString) as List<object>;
 		
-		if(dict != null)
+		if(list != null)
 		{
-			foreach(object loopObject in dict)
+			foreach(object loopObject in list)
 			{
-				var secondDict = loopObject as Dictionary<string, object>;
+				var itemDict = loopObject as Dictionary<string, object>;
 				
 				string theId = string.Empty;
 				object theValue = null;
 				
-				foreach (KeyValuePair<string, object> entry in secondDict)
+				foreach (KeyValuePair<string, object> entry in itemDict)
 				{
 					if(entry.Key == "ID") theId = entry.Value as string;
 					if(entry.Key == "Value") theValue = entry.Value;
