@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Issue 4: playing a board, through the example's commands.
+// Playing a board, through the example's commands.
 public class BoardTests
 {
 	static Board B { get { return TestGame.Main.TheBoard; } }
@@ -69,7 +69,7 @@ public class BoardTests
 	static string SaveText() { return kEncryption.Decrypt(PlayerPrefs.GetString(Savegame.SAVE_KEY), Savegame.ENCRYPT_KEY); }
 
 	[Fact]
-	public void Job1_LoadBoardFromList_AsksFirstWhenStarted()
+	public void LoadBoardFromList_AsksFirstWhenStarted()
 	{
 		TestGame.Start();
 		LoadBoard(4);
@@ -93,7 +93,7 @@ public class BoardTests
 	}
 
 	[Fact]
-	public void Job2_Play_SelectMatchTimeMatchesLeftDarkenQuickMatchCombo()
+	public void Play_SelectMatchTimeMatchesLeftDarkenQuickMatchCombo()
 	{
 		TestGame.Start();
 		LoadBoard(0);
@@ -144,7 +144,7 @@ public class BoardTests
 	}
 
 	[Fact]
-	public void Job3_Undo_ReturnsBothTiles_AndClosesTheUndoTipForGood()
+	public void Undo_ReturnsBothTiles_AndClosesTheUndoTipForGood()
 	{
 		TestGame.Start();
 		LoadBoard(0);
@@ -167,7 +167,7 @@ public class BoardTests
 	}
 
 	[Fact]
-	public void Job4_Shuffle_DealsTheTilesLeftAnew_AndClosesThePuzzleMenu()
+	public void Shuffle_DealsTheTilesLeftAnew_AndClosesThePuzzleMenu()
 	{
 		TestGame.Start();
 		LoadBoard(0);
@@ -198,7 +198,7 @@ public class BoardTests
 	}
 
 	[Fact]
-	public void Job5_Finish_StoresTheBoard_ShowsTheStars_AndGoesOnToTheNextBoard()
+	public void Finish_StoresTheBoard_ShowsTheStars_AndGoesOnToTheNextBoard()
 	{
 		TestGame.Start();
 		LoadBoard(0);
@@ -226,7 +226,7 @@ public class BoardTests
 	}
 
 	[Fact]
-	public void Job6_BoardInProgress_IsThereAgainAtTheNextStart()
+	public void BoardInProgress_IsThereAgainAtTheNextStart()
 	{
 		TestGame.Start();
 		LoadBoard(2);
@@ -251,7 +251,7 @@ public class BoardTests
 	}
 
 	[Fact]
-	public void Job7_Tutorial_FirstLaunch_MessagesThenMenuButtonsBack_NoneAtTheNextStart()
+	public void Tutorial_FirstLaunch_MessagesThenMenuButtonsBack_NoneAtTheNextStart()
 	{
 		TestGame.Start(skipTutorial: false);
 		SceneMain main = TestGame.Main;
@@ -291,7 +291,7 @@ public class BoardTests
 	}
 
 	[Fact]
-	public void Job8_DailyBoard_CountsForTheDailyGoals_AndSchedulesTheNotification()
+	public void DailyBoard_CountsForTheDailyGoals_AndSchedulesTheNotification()
 	{
 		TestGame.Start();
 		int old = Prime31.EtceteraAndroid.scheduleNotification(new Prime31.AndroidNotificationConfiguration(1, "old", "old", "old"));

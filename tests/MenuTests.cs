@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// Issue 3: each job through the example's commands, then the rules the jobs rest on.
+// Menus, board lists, goals and the upgrade panel through the example's commands, then the rules they rest on.
 public class MenuTests
 {
 	const string GROUPS = "BoardGroups/ScrollableArea/List/";
@@ -24,7 +24,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void Job1_GameMenuShowsPanelsHighlightsTheirButtonAndCloses()
+	public void GameMenuShowsPanelsHighlightsTheirButtonAndCloses()
 	{
 		TestGame.Start();
 		string[] buttons = { "Boards", "Options", "Goals", "Upgrade" };
@@ -48,7 +48,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void Job2_BoardGroupsShowDailyGroupsAndUpsellWhileAPackIsNotBought()
+	public void BoardGroupsShowDailyGroupsAndUpsellWhileAPackIsNotBought()
 	{
 		TestGame.Start();
 		string shown = Run("click GameMenu ButtonBoards", "wait 0.5", "show BoardGroups");
@@ -65,7 +65,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void Job3_AGroupShowsItsBoardsFilteredAndSortedAndTheUpsellOpensUpgrade()
+	public void AGroupShowsItsBoardsFilteredAndSortedAndTheUpsellOpensUpgrade()
 	{
 		TestGame.Start();
 		List<BoardData> all = TestGame.Main.TheBoardGroupList.ListAllBoardDataItems;
@@ -97,7 +97,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void Job4_GoalsListDescriptionsRewardsProgressObtainedStarsAndResetsABrokenStreak()
+	public void GoalsListDescriptionsRewardsProgressObtainedStarsAndResetsABrokenStreak()
 	{
 		TestGame.Start();
 		GoalManager goals = Globals.goalManager;
@@ -121,7 +121,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void Job5_AReachedGoalSlidesInItsPopupAddsItsStarsAndIsReported()
+	public void AReachedGoalSlidesInItsPopupAddsItsStarsAndIsReported()
 	{
 		TestGame.Start();
 		Globals.goalManager.NumCompletedBoards = 2;
@@ -140,7 +140,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void Job6_UpgradeShowsPacksBuysUnpaidAndAsksNothingWithoutInternet()
+	public void UpgradeShowsPacksBuysUnpaidAndAsksNothingWithoutInternet()
 	{
 		TestGame.Start();
 		Globals.options.KulKar2 = true;
@@ -165,7 +165,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void Job7_PuzzleMenuButtonTogglesItAndCloseClosesIt()
+	public void PuzzleMenuButtonTogglesItAndCloseClosesIt()
 	{
 		TestGame.Start();
 		Run("click GameMenu ButtonBoards", "wait 0.5", "tap " + GROUPS + "Item-001", "wait 0.5", "tap " + BOARDS + "Item-000", "wait 0.5");

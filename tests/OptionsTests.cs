@@ -4,7 +4,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// The options panel (issue 5): settings, language, tilesets, backgrounds, reset boards, credits/help/more games.
+// The options panel: settings, language, tilesets, backgrounds, reset boards, credits/help/more games.
 public class OptionsTests
 {
 	const string Tiles = "Options/Tilesets/";

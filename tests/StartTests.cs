@@ -4,7 +4,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// Issue 2: the game builds, starts from SceneLoad, saves and quits; the rules that rest under that.
+// The game builds, starts from SceneLoad, saves and quits; the rules that rest under that.
 public class StartTests
 {
 	[Fact]
