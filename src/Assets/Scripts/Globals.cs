@@ -507,15 +507,15 @@ public static class Globals {
 	// I don't even know why tk2d was ever released without fixing the collider's bounds when changing text.
 	public static void FixColliderBounds(tk2dUIItem item)
 	{
-		HashSet<Transform> set = new HashSet<Transform>(item.editorIgnoreBounds);
+		HashSet<Transform> ignoreItems = new HashSet<Transform>(item.editorIgnoreBounds);
 		Transform transform = item.transform;
 		Collider col = item.GetComponent<Collider>();
-		Bounds bounds = GetRendererBoundsInChildren(transform, set, transform, false);
+		Bounds bounds = GetRendererBoundsInChildren(transform, ignoreItems, transform, false);
 		foreach (Transform extraTransform in item.editorExtraBounds)
 		{
 			if (extraTransform != null)
 			{
-				Bounds rendererBoundsInChildren = GetRendererBoundsInChildren(transform, set, extraTransform, false);
+				Bounds rendererBoundsInChildren = GetRendererBoundsInChildren(transform, ignoreItems, extraTransform, false);
 				if (rendererBoundsInChildren.size != Vector3.zero)
 				{
 					bounds.Encapsulate(rendererBoundsInChildren);

@@ -15,8 +15,6 @@ public class FinishedBehaviour : MonoBehaviour
 
 	public void Show(bool[] newStars) 
 	{
-		var dailyBoard = (SceneMain.Instance.TheBoardList.CurrentBoardData == null);
-
 		StarCompleted1.gameObject.SetActive(false);
 		StarCompleted2.gameObject.SetActive(false);
 		StarCompleted3.gameObject.SetActive(false);
