@@ -93,21 +93,21 @@ public class UpgradeBehaviour : NorvitiaPanel
 		AnchorControls.Setup();
 		AnchorBackground.Setup();
 		
-		string p1 = NorvitiaIapSystem.Instance.GetItemPrice("pack1");
-		p1 = string.IsNullOrEmpty( p1 ) ? "$2.99" : p1;
-		LabelPack1Button.text = Globals.textManager.GetText("BUTTON BUY PACK" ).Replace( "#", p1 );
+		string price = NorvitiaIapSystem.Instance.GetItemPrice("pack1");
+		price = string.IsNullOrEmpty( price ) ? "$2.99" : price;
+		LabelPack1Button.text = Globals.textManager.GetText("BUTTON BUY PACK" ).Replace( "#", price );
 		LabelPack1Button.maxChars = LabelPack1Button.text.Length;
 		LabelPack1Button.Commit();
 		
-		p1 = NorvitiaIapSystem.Instance.GetItemPrice("pack2");
-		p1 = string.IsNullOrEmpty( p1 ) ? "$2.99" : p1;
-		LabelPack2Button.text = Globals.textManager.GetText("BUTTON BUY PACK" ).Replace( "#", p1 );
+		price = NorvitiaIapSystem.Instance.GetItemPrice("pack2");
+		price = string.IsNullOrEmpty( price ) ? "$2.99" : price;
+		LabelPack2Button.text = Globals.textManager.GetText("BUTTON BUY PACK" ).Replace( "#", price );
 		LabelPack2Button.maxChars = LabelPack2Button.text.Length;
 		LabelPack2Button.Commit();
 		
-		p1 = NorvitiaIapSystem.Instance.GetItemPrice("pack3");
-		p1 = string.IsNullOrEmpty( p1 ) ? "$2.99" : p1;
-		LabelPack3Button.text = Globals.textManager.GetText("BUTTON BUY PACK" ).Replace( "#", p1 );
+		price = NorvitiaIapSystem.Instance.GetItemPrice("pack3");
+		price = string.IsNullOrEmpty( price ) ? "$2.99" : price;
+		LabelPack3Button.text = Globals.textManager.GetText("BUTTON BUY PACK" ).Replace( "#", price );
 		LabelPack3Button.maxChars = LabelPack3Button.text.Length;
 		LabelPack3Button.Commit();
 		
